@@ -2,9 +2,11 @@ using Microsoft.DirectX.AudioVideoPlayback;
 using System;
 using AudioPlayer.Plugin.Playback;
 using System.IO;
+using System.Runtime.InteropServices;
 
 namespace Playback.DirectX
 {
+    [Guid("b887ca12-4c89-4e65-aa68-be50a537d63a")]
     public class AudioPlayback : IAudioPlayback
     {
         private Microsoft.DirectX.AudioVideoPlayback.Audio _audio;

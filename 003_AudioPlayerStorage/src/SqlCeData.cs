@@ -16,7 +16,7 @@ namespace AudioPlayer.Storage
             try
             {
 				// The path is relative, so it resolves against the process working directory.
-				if (File.Exists(@"Plugin\Library.sdf"))
+				if (File.Exists(Path.Combine("Plugin", "Library.sdf")))
 				{
 					_connection = new SqlCeConnection(@"Data Source=Plugin\Library.sdf");
 					_connection.Open();

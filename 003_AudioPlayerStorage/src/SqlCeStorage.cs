@@ -4,6 +4,8 @@ namespace AudioPlayer.Storage
 	using System.Collections.Generic;
 	using System.Data;
 	using System.Data.SqlServerCe;
+	using System.IO;
+	using System.Runtime.InteropServices;
 	using System.Text;
 	using AudioPlayer.Plugin;
 	using AudioPlayer.Plugin.Storage;
@@ -12,6 +14,7 @@ namespace AudioPlayer.Storage
 	/// Keeps an in-memory library and playlist list alongside the database file; every query goes
 	/// through the shared SqlCeData connection, so Host must be set before any other call.
 	/// </summary>
+	[Guid("5e61e9e4-74f3-44fe-8b67-ccd6e05b34c5")]
 	public class SqlCeStorage : IStorage, IPluginHost, IPlugin, IDisposable
 	{
 		private IPlaylist _collection;
@@ -29,8 +32,29 @@ namespace AudioPlayer.Storage
 			this._playlists = new List<IPlaylist>();
 		}
 
+		/// <summary>
+		/// Creates Plugin\Library.sdf with the tables that the queries name, when it is missing.
+		/// </summary>
 		private void CreateDatabase()
 		{
+			if (File.Exists(Path.Combine("Plugin", "Library.sdf")) == false)
+			{
+				string[] tables = {
+					"CREATE TABLE Items (Item nvarchar(40) PRIMARY KEY)",
+					"CREATE TABLE Songs (Item nvarchar(40), Artist nvarchar(255), Album nvarchar(255), Title nvarchar(255), Genre nvarchar(255), Comment nvarchar(255), Length int, Year int, Track int, Disc int)",
+					"CREATE TABLE Locations (Item nvarchar(40), Path nvarchar(255))",
+					"CREATE TABLE Playcounter (Item nvarchar(40), PlayUser int, PlayAuto int, PlaySkip int)",
+					"CREATE TABLE Playlist (Playlist nvarchar(40), Name nvarchar(255), Description nvarchar(255))",
+					"CREATE TABLE PlaylistMap (Playlist nvarchar(40), Song nvarchar(40))" };
+				new SqlCeEngine(@"Data Source=Plugin\Library.sdf").CreateDatabase();
+				SqlCeConnection connection = new SqlCeConnection(@"Data Source=Plugin\Library.sdf");
+				connection.Open();
+				foreach (string table in tables)
+				{
+					new SqlCeCommand(table, connection).ExecuteNonQuery();
+				}
+				connection.Close();
+			}
 		}
 
 		private static void AddParameter(SqlCeCommand cmd, string name, object value)
@@ -475,6 +499,7 @@ namespace AudioPlayer.Storage
 			{ 
 				// Setting the host opens the shared connection and resets the in-memory state.
 				_host = value;
+				this.CreateDatabase();
 				SqlCeData.Open();
 				this.Init();
 			}

@@ -4,7 +4,6 @@ using System.IO;
 
 using _ISong = AudioPlayer.Plugin.Storage.ISong;
 using _IPlaylist = AudioPlayer.Plugin.Storage.IPlaylist;
-using _IConfiguration = AudioPlayer.Plugin.Configuration.IConfiguration;
 
 namespace AudioPlayer.Database
 {

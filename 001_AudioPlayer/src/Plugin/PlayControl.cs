@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 
 using _ISong = AudioPlayer.Plugin.Storage.ISong;
 using _IPlaylist = AudioPlayer.Plugin.Storage.IPlaylist;
@@ -10,6 +11,7 @@ namespace AudioPlayer.Plugin
     /// Built-in playback controller. It picks songs from the current playlist and forwards them to
     /// whichever playback plugin is loaded.
     /// </summary>
+    [Guid("3e5bacc2-a561-4127-9f14-9e9bf4f87a48")]
     class PlayControl : IPlayControl
     {
         _IPlaylist _playlist;

@@ -1,7 +1,6 @@
 using System;
 
 using AudioPlayer.Plugin.Storage;
-using AudioPlayer.Plugin.Watcher;
 
 using _IUserSettings = AudioPlayer.Plugin.Storage.IUserSettings;
 

@@ -1,4 +1,3 @@
-using AudioPlayer.GUI.Win32;
 using AudioPlayer.Plugin.Storage;
 using System;
 using System.Collections.Generic;
@@ -6,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using System.Drawing;
-using AudioPlayer.Library;
 using AudioPlayer.Plugin;
 
 
