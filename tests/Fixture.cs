@@ -21,8 +21,36 @@ namespace AudioPlayer.Tests
             Directory.SetCurrentDirectory(Folder);
         }
 
+        /// <summary>
+        /// Starts the program's plug-ins and library as Program.Main does, without the window.
+        /// </summary>
+        protected void Start()
+        {
+            Config.Init();
+            Config.Library = null;
+        }
+
+        protected void Restart()
+        {
+            Config.Plugins.Storage.Dispose();
+            Start();
+        }
+
+        /// <summary>
+        /// Copies a file of tests/data into this test's folder, or a sub-folder of it.
+        /// </summary>
+        protected string Copy(string name, string folder = "")
+        {
+            string target = Path.Combine(Folder, folder, name);
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", name), target);
+            return target;
+        }
+
         public void Dispose()
         {
+            if (Config.Plugins.Storage != null)
+                Config.Plugins.Storage.Dispose();
             Directory.SetCurrentDirectory(_previous);
         }
     }

@@ -16,17 +16,17 @@ namespace AudioPlayer.Tests
             Assert.True(Config.Plugins.HasPlayback);
             Assert.True(Config.Plugins.HasStorage);
             Assert.True(Config.Plugins.HasPlayControl);
+            Assert.True(Config.Plugins.HasTagProvider);
             Assert.NotNull(Config.Plugins.Watcher);
-            Assert.Equal(4, Config.Plugins.Plugins.Count);
+            Assert.Equal(5, Config.Plugins.Plugins.Count);
 
             Config.Plugins.SaveConfig();
             Config.Init();
 
             XmlDocument doc = new XmlDocument();
             doc.Load(Path.Combine(Folder, "Plugin", "Plugin.xml"));
-            Assert.Equal(4, doc.DocumentElement.ChildNodes.Count);
+            Assert.Equal(5, doc.DocumentElement.ChildNodes.Count);
             Assert.Equal(2, Config.Plugins.Plugins.ToArray().Max(p => p.TotalLoad));
-            Config.Plugins.Storage.Dispose();
         }
 
         [Fact]

@@ -23,7 +23,7 @@ namespace AudioPlayer.Storage
 
 		/// <summary>
 		/// Replaces the library and playlist list with empty instances, so callers lose any earlier
-		/// in-memory contents each time Open, Read, Load, Put or the Host setter runs.
+		/// in-memory contents each time Open, Read or the Host setter runs.
 		/// </summary>
 		private void Init()
 		{
@@ -399,9 +399,7 @@ namespace AudioPlayer.Storage
 
 		public void Load(IPlaylist pl)
 		{
-			// Init clears the library, so FindSong finds nothing afterwards unless songs were read
-			// again.
-			this.Init();
+			// The library is kept, so FindSong matches the playlist's songs against it.
 			this.ReadPlaylist(pl);
 		}
 
@@ -417,8 +415,6 @@ namespace AudioPlayer.Storage
 
 		public void Put(IPlaylist playlist, params ISong[] songs)
 		{
-			// Init replaces the library, so the songs previously read are no longer in it.
-			this.Init();
 			// Loading first keeps songs already in the stored playlist in the in-memory copy
 			// before new ones are appended.
 			if (playlist.Loaded == false) this.Load(playlist);

@@ -25,9 +25,10 @@ namespace AudioPlayer.Database
             // Without a storage plugin, Active stays null and no storage events are hooked.
             if (Config.Plugins.HasStorage)
             {
+                Config.Plugins.Storage.Read();
+                // Read replaces the collection, so Active is taken after it.
                 _active = Collection;
 
-                Config.Plugins.Storage.Read();
                 Config.Plugins.Storage.OnUpdate += new EventHandler(Storage_Update);
             }
         }

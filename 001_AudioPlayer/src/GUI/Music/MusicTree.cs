@@ -398,7 +398,8 @@ namespace AudioPlayer.GUI.Music
                 playlist.Name = _textBox.Text;
                 Config.Plugins.Storage.Update(playlist);
 
-                // Free
+                // Free; Dispose takes the focus away, which must not run this again.
+                _textBox.LostFocus -= new EventHandler(TextBox_LostFocus);
                 _textBox.Dispose();
                 _textBox = null;
             }
@@ -720,6 +721,8 @@ namespace AudioPlayer.GUI.Music
             {
                 if (e.KeyCode == Keys.Escape)
                 {
+                    // Removing the box takes its focus, and LostFocus stores what it holds.
+                    _textBox.Text = LastClick.Text;
                     EffectStart();
                     Controls.Remove((Control)sender);
                 }
