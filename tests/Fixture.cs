@@ -47,6 +47,11 @@ namespace AudioPlayer.Tests
             return target;
         }
 
+        protected AudioPlayer.Plugin.Storage.ISong Tag(string name)
+        {
+            return Config.Plugins.TagProvider.Read(Copy(name));
+        }
+
         public void Dispose()
         {
             if (Config.Plugins.Storage != null)

@@ -11,11 +11,6 @@ namespace AudioPlayer.Tests
 {
     public class LibraryTests : Fixture
     {
-        private ISong Tag(string name)
-        {
-            return Config.Plugins.TagProvider.Read(Copy(name));
-        }
-
         private long Rows(string table)
         {
             using (SqliteConnection connection = new SqliteConnection("Data Source=" + Path.Combine(Folder, "Plugin", "Library.sdf")))

@@ -27,7 +27,7 @@ namespace AudioPlayer.Database
             {
                 Config.Plugins.Storage.Read();
                 // Read replaces the collection, so Active is taken after it.
-                _active = Collection;
+                Active = Collection;
 
                 Config.Plugins.Storage.OnUpdate += new EventHandler(Storage_Update);
             }
@@ -131,6 +131,9 @@ namespace AudioPlayer.Database
             set
             {
                 _active = value;
+                // The play control picks its songs from the playlist that is shown.
+                if (Config.Plugins.HasPlayControl)
+                    Config.Plugins.PlayControl.Playlist = value;
                 OnUpdate();
             }
         }

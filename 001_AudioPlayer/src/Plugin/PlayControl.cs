@@ -132,8 +132,13 @@ namespace AudioPlayer.Plugin
 
         
 
+        /// <summary>
+        /// Plays the song that Play(song) recorded as the one before; with none, Play swallows the
+        /// failure and nothing plays.
+        /// </summary>
         public void Prev()
         {
+            Play(_previousSong);
         }
 
         public void Stop()

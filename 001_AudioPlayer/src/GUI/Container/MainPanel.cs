@@ -44,7 +44,7 @@ namespace AudioPlayer.GUI.Container
         {
             if (!DesignMode)
             {
-
+                Draw(e.Graphics);
             }
 
             base.OnPaint(e);

@@ -280,9 +280,11 @@ namespace AudioPlayer.GUI.List
                     {
                         if (item.Song.Rating >= i)
                         {
+                            g.DrawImage(Config.Images.StarFull, w, rect.Y + 2);
                         }
                         else
                         {
+                            g.DrawImage(Config.Images.StarBlank, w, rect.Y + 2);
                         }
                         w = w + 18;
                     }

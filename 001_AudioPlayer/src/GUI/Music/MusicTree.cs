@@ -328,6 +328,7 @@ namespace AudioPlayer.GUI.Music
         /// </summary>
         private void EffectStart()
         {
+            _effectTimer.Start();
         }
 
         /// <summary>
