@@ -6,9 +6,9 @@ namespace AudioPlayer.Tests
 {
     public class PlayControlTests : Fixture
     {
-        private IPlayControl PlayControl
+        private PlayControl PlayControl
         {
-            get { return Config.Plugins.PlayControl; }
+            get { return (PlayControl)Config.Plugins.PlayControl; }
         }
 
         [Fact]

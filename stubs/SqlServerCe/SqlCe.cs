@@ -7,7 +7,7 @@ using Mono.Data.Sqlite;
 
 namespace System.Data.SqlServerCe
 {
-    public class SqlCeConnection : IDisposable
+    public class SqlCeConnection
     {
         private SqliteConnection _connection;
 
@@ -35,11 +35,6 @@ namespace System.Data.SqlServerCe
         {
             get { return _connection; }
         }
-
-        public void Dispose()
-        {
-            _connection.Dispose();
-        }
     }
 
     public class SqlCeEngine
@@ -66,7 +61,7 @@ namespace System.Data.SqlServerCe
         }
     }
 
-    public class SqlCeCommand : IDisposable
+    public class SqlCeCommand
     {
         private SqliteCommand _command;
 
@@ -91,11 +86,6 @@ namespace System.Data.SqlServerCe
         {
             return new SqlCeDataReader(_command.ExecuteReader());
         }
-
-        public void Dispose()
-        {
-            _command.Dispose();
-        }
     }
 
     public class SqlCeParameterCollection
@@ -113,7 +103,7 @@ namespace System.Data.SqlServerCe
         }
     }
 
-    public class SqlCeDataReader : IDisposable
+    public class SqlCeDataReader
     {
         private SqliteDataReader _reader;
 
@@ -140,11 +130,6 @@ namespace System.Data.SqlServerCe
         public bool IsDBNull(int i)
         {
             return _reader.IsDBNull(i);
-        }
-
-        public void Dispose()
-        {
-            _reader.Dispose();
         }
     }
 }

@@ -19,7 +19,6 @@ namespace AudioPlayer.Plugin
 
     public interface IPluginBase<TPlugin> : IPluginBase
     {
-        new TPlugin Plugin { get; }
     }
 
     /// <summary>
@@ -39,7 +38,6 @@ namespace AudioPlayer.Plugin
     public interface IPlayControl : IPlugin
     {
         Storage.IPlaylist Playlist { get; set; }
-        Storage.ISong Active { get; }
         event Action<Storage.ISong> Changed;
         void Play();
         void Play(Storage.ISong item);
