@@ -133,6 +133,26 @@ namespace AudioPlayer.Tests
             Assert.Equal(1, Rows("Items"));
             Assert.Equal(1, Rows("Songs"));
             Assert.Equal(3, Rows("PlaylistMap"));
+            Assert.Equal(alpha.Guid, samePath.Guid);
+        }
+
+        [Fact]
+        public void TitlesAndPathsAreStoredAsTheyAreAndANullTitleAsEmpty()
+        {
+            Start();
+            ISong alpha = Tag("alpha.ogg");
+            alpha.Filename = Path.Combine(Folder, "Don't.ogg");
+            alpha.Title = "Don't Stop";
+            ISong beta = Tag("beta.ogg");
+            beta.Title = null;
+
+            Config.Plugins.Storage.Put(Config.Library.Collection, alpha, beta);
+            Restart();
+
+            ISong[] stored = Enumerable.Range(0, 2).Select(i => Config.Library.Active[i]).OrderBy(s => s.Guid == beta.Guid).ToArray();
+            Assert.Equal("Don't Stop", stored[0].Title);
+            Assert.Equal(alpha.Filename, stored[0].Filename);
+            Assert.Equal("", stored[1].Title);
         }
 
         [Fact]

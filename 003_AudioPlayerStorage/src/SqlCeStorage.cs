@@ -96,9 +96,7 @@ namespace AudioPlayer.Storage
 			AddParameter(cmd, "@Item", song.Guid);
 			AddParameter(cmd, "@Artist", song.Artist);
 			AddParameter(cmd, "@Album", song.Album);
-			// Apostrophes are stripped before storing, so a title like "Don't" is saved as "Dont";
-			// UpdateSongInfo stores the title unchanged.
-			AddParameter(cmd, "@Title", song.Title.Replace("'", ""));
+			AddParameter(cmd, "@Title", song.Title);
 			AddParameter(cmd, "@Genre", song.Genre);
 			AddParameter(cmd, "@Comment", song.Comment);
 			AddParameter(cmd, "@Length", song.Length);
@@ -116,9 +114,7 @@ namespace AudioPlayer.Storage
 			build.Append("@Path)");
 			SqlCeCommand cmd = new SqlCeCommand(build.ToString(), SqlCeData.Connection);
 			AddParameter(cmd, "@Item", song.Guid);
-			// The path is stored with apostrophes removed, and Exists strips them the same way, so
-			// path lookups stay consistent with what was stored.
-			AddParameter(cmd, "@Path", song.Filename.Replace("'", ""));
+			AddParameter(cmd, "@Path", song.Filename);
 			int result = cmd.ExecuteNonQuery();
 		}
 
@@ -189,8 +185,8 @@ namespace AudioPlayer.Storage
 		}
 
 		/// <summary>
-		/// Looks up by key when the song has one, otherwise by file path; a song with neither key
-		/// nor filename will throw on the path lookup.
+		/// Looks up by key when the song has one, otherwise by file path, where a found song takes
+		/// the stored key.
 		/// </summary>
 		private bool Exists(ISong s)
 		{
@@ -201,9 +197,9 @@ namespace AudioPlayer.Storage
 				build.Append("SELECT * FROM Items WHERE (Item = ");
 				build.Append("@Item");
 				build.Append(")");
-				SqlCeCommand cmd = new SqlCeCommand(build.ToString(), SqlCeData.Connection);
+				using SqlCeCommand cmd = new SqlCeCommand(build.ToString(), SqlCeData.Connection);
 				AddParameter(cmd, "@Item", s.Guid);
-				SqlCeDataReader rd = cmd.ExecuteReader();
+				using SqlCeDataReader rd = cmd.ExecuteReader();
 				
 				// Any single row is enough, so the loop returns on its first pass.
 				while (rd.Read())
@@ -221,12 +217,13 @@ namespace AudioPlayer.Storage
 				build.Append("SELECT * FROM Locations WHERE (Path = ");
 				build.Append("@Path");
 				build.Append(")");
-				SqlCeCommand cmd = new SqlCeCommand(build.ToString(), SqlCeData.Connection);
-				AddParameter(cmd, "@Path", s.Filename.Replace("'",""));
-				SqlCeDataReader rd = cmd.ExecuteReader();
+				using SqlCeCommand cmd = new SqlCeCommand(build.ToString(), SqlCeData.Connection);
+				AddParameter(cmd, "@Path", s.Filename);
+				using SqlCeDataReader rd = cmd.ExecuteReader();
 
 				while (rd.Read())
 				{
+					s.Guid = rd.GetString(0);
 					return true;
 				}
 
@@ -281,10 +278,10 @@ namespace AudioPlayer.Storage
 		private void ReadSongs()
 		{
 			string query = "SELECT Items.Item, Songs.Artist, Songs.Album, Songs.Title, \r\n\t\t\tSongs.Genre, Songs.Comment,Songs.Length,Songs.Year,Songs.Track,Songs.Disc,Locations.Path,\r\n\t\t\tPlayCounter.PlayUser,PlayCounter.PlayAuto,PlayCounter.PlaySkip FROM Items INNER JOIN Locations ON Items.Item = Locations.Item INNER JOIN Songs ON Items.Item = Songs.Item INNER JOIN Playcounter ON Items.Item = Playcounter.Item";
-			SqlCeCommand cmd = new SqlCeCommand(query, SqlCeData.Connection);
+			using SqlCeCommand cmd = new SqlCeCommand(query, SqlCeData.Connection);
 			try
 			{
-				SqlCeDataReader dr = cmd.ExecuteReader();
+				using SqlCeDataReader dr = cmd.ExecuteReader();
 				while (dr.Read())
 				{
 					ISong s = _host.CreateSong();
@@ -311,8 +308,8 @@ namespace AudioPlayer.Storage
 		private void ReadPlaylist()
 		{
 			string query = "SELECT Playlist,Name,Description FROM Playlist";
-			SqlCeCommand cmd = new SqlCeCommand(query, SqlCeData.Connection);
-			SqlCeDataReader dr = cmd.ExecuteReader();
+			using SqlCeCommand cmd = new SqlCeCommand(query, SqlCeData.Connection);
+			using SqlCeDataReader dr = cmd.ExecuteReader();
 			while (dr.Read())
 			{
 				IPlaylist pl = _host.CreatePlaylist();
@@ -335,9 +332,9 @@ namespace AudioPlayer.Storage
 			if (pl != null && string.IsNullOrEmpty(pl.Guid) == false)
 			{
 				string query = "SELECT Song FROM PlaylistMap WHERE (Playlist = @Playlist)";
-				SqlCeCommand cmd = new SqlCeCommand(query, SqlCeData.Connection);
+				using SqlCeCommand cmd = new SqlCeCommand(query, SqlCeData.Connection);
 				AddParameter(cmd, "@Playlist", pl.Guid);
-				SqlCeDataReader dr = cmd.ExecuteReader();
+				using SqlCeDataReader dr = cmd.ExecuteReader();
 				while (dr.Read())
 				{
 					string guid = dr.GetString(0);
@@ -406,9 +403,12 @@ namespace AudioPlayer.Storage
 		public void Delete(IPlaylist playlist)
 		{
 			StringBuilder build = new StringBuilder();
-			// Only the playlist row is removed; its PlaylistMap rows stay in the database.
+			// The playlist row is removed, and then its PlaylistMap rows.
 			build.Append("DELETE Playlist WHERE (Playlist = @Playlist)");
 			SqlCeCommand cmd = new SqlCeCommand(build.ToString(), SqlCeData.Connection);
+			AddParameter(cmd, "@Playlist", playlist.Guid);
+			cmd.ExecuteNonQuery();
+			cmd = new SqlCeCommand("DELETE PlaylistMap WHERE (Playlist = @Playlist)", SqlCeData.Connection);
 			AddParameter(cmd, "@Playlist", playlist.Guid);
 			cmd.ExecuteNonQuery();
 		}

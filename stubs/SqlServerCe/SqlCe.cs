@@ -61,7 +61,7 @@ namespace System.Data.SqlServerCe
         }
     }
 
-    public class SqlCeCommand
+    public class SqlCeCommand : IDisposable
     {
         private SqliteCommand _command;
 
@@ -86,6 +86,11 @@ namespace System.Data.SqlServerCe
         {
             return new SqlCeDataReader(_command.ExecuteReader());
         }
+
+        public void Dispose()
+        {
+            _command.Dispose();
+        }
     }
 
     public class SqlCeParameterCollection
@@ -103,7 +108,7 @@ namespace System.Data.SqlServerCe
         }
     }
 
-    public class SqlCeDataReader
+    public class SqlCeDataReader : IDisposable
     {
         private SqliteDataReader _reader;
 
@@ -130,6 +135,11 @@ namespace System.Data.SqlServerCe
         public bool IsDBNull(int i)
         {
             return _reader.IsDBNull(i);
+        }
+
+        public void Dispose()
+        {
+            _reader.Dispose();
         }
     }
 }
