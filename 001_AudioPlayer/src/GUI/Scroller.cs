@@ -97,6 +97,10 @@ namespace AudioPlayer.GUI
 
             b2.Dispose();
             g.DrawImageUnscaled(b, rect.Location);
+            b.Dispose();
+            brush1.Dispose();
+            brush2.Dispose();
+            border.Dispose();
         }
         #endregion
 
@@ -104,6 +108,8 @@ namespace AudioPlayer.GUI
         protected override void OnPaint(PaintEventArgs e)
         {
             DrawBackground(e.Graphics);
+            DrawScroll(e.Graphics);
+            DrawArrows(e.Graphics);
         }
 
         protected override void OnMouseDown(MouseEventArgs e)
@@ -129,9 +135,11 @@ namespace AudioPlayer.GUI
                 _mouseLoc = e.Location;
                 // This order matters because each call paints over the last: background first,
                 // then the thumb, then the arrows on top.
-                DrawBackground(CreateGraphics());
-                DrawScroll(CreateGraphics());
-                DrawArrows(CreateGraphics());
+                Graphics g = CreateGraphics();
+                DrawBackground(g);
+                DrawScroll(g);
+                DrawArrows(g);
+                g.Dispose();
             }
         }
         #endregion

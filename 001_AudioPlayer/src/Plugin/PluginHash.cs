@@ -43,31 +43,35 @@ namespace AudioPlayer.Plugin
         }
 
         /// <summary>
-        /// The first failure aborts the loop and hides the original exception, so later plugins
-        /// stay unloaded.
+        /// A failure does not stop the later plugins; the last one is thrown at the end, holding
+        /// the original exception.
         /// </summary>
         public void LoadAll()
         {
+            Exception failure = null;
             foreach (KeyValuePair<Guid, PluginBase> item in _plugins)
             {
                 try
                 {
                     item.Value.Load();
                 }
-                catch { throw new Exception("Plugin failed to load itself"); }
+                catch (Exception e) { failure = new Exception("Plugin failed to load itself", e); }
             }
+            if (failure != null) throw failure;
         }
 
         public void UnloadAll()
         {
+            Exception failure = null;
             foreach (KeyValuePair<Guid, PluginBase> item in _plugins)
             {
                 try
                 {
                     item.Value.Unload();
                 }
-                catch { throw new Exception("Plugin failed to unload itself"); }
+                catch (Exception e) { failure = new Exception("Plugin failed to unload itself", e); }
             }
+            if (failure != null) throw failure;
         }
              
         public PluginBase[] ToArray()

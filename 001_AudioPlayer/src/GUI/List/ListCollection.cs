@@ -129,9 +129,8 @@ namespace AudioPlayer.GUI.List
             {
                 First = ( Count - Visible );
             }
-            // The start may be negative after the clamp; the loop then reads a negative index,
-            // which the try in SetVisibility absorbs.
-            SetVisibility( false, this.First - step, this.First );
+            // The start is kept at zero when the clamp moved First by less than the step.
+            SetVisibility( false, Math.Max( 0, this.First - step ), this.First );
             SetVisibility( true, this.First, End );
 
             Rebound( );
@@ -285,8 +284,7 @@ namespace AudioPlayer.GUI.List
         public IList<ListItem> GetNeighbours ( int index )
         {
             IList<ListItem> list = new List<ListItem>( );
-            // Index 0 returns an empty list even though the first row exists.
-            if ( index > 0 && Count > index )
+            if ( index >= 0 && Count > index )
             {
                 var item = this [ index ];
 
@@ -525,9 +523,8 @@ namespace AudioPlayer.GUI.List
         {
             get
             {
-                // Still true when the window ends exactly at Count, so this can report a scroll
-                // that ScrollDown won't move.
-                if ( First + Visible <= Count )
+                // False once the window ends at Count, where ScrollDown won't move.
+                if ( First + Visible < Count )
                 {
                     return true;
                 }

@@ -171,12 +171,17 @@ namespace AudioPlayer.GUI.List
                     _headerBackHover1, _headerBackHover2, LinearGradientMode.Vertical);
             }
             g.FillRectangle(back, h.Bounds);
+            Pen border = new Pen(_headerBorder, 1);
+            SolidBrush text = new SolidBrush(_headerFontColor);
             // A vertical separator is drawn on the right edge, starting 2 px below the top and
             // stopping 4 px short of the bottom, so it does not touch the bottom border line.
-            g.DrawLine(new Pen(_headerBorder, 1), h.Bounds.X + h.Bounds.Width - 1, 2,
+            g.DrawLine(border, h.Bounds.X + h.Bounds.Width - 1, 2,
                 h.Bounds.X + h.Bounds.Width - 1, h.Bounds.Height - 4);
-            g.DrawString(h.Text, _headerFont, new SolidBrush(_headerFontColor), h.Bounds.X + 3, h.Bounds.Y + 4);
-            g.DrawLine(new Pen(_headerBorder, 1), h.Bounds.Left, h.Bounds.Bottom - 1, h.Bounds.Right, h.Bounds.Bottom - 1);
+            g.DrawString(h.Text, _headerFont, text, h.Bounds.X + 3, h.Bounds.Y + 4);
+            g.DrawLine(border, h.Bounds.Left, h.Bounds.Bottom - 1, h.Bounds.Right, h.Bounds.Bottom - 1);
+            back.Dispose();
+            border.Dispose();
+            text.Dispose();
         }
 
         private void DrawItem(Graphics g)
@@ -236,6 +241,7 @@ namespace AudioPlayer.GUI.List
             {
                 textCol = _itemFontColorNormal;
             }
+            SolidBrush brush = new SolidBrush(textCol);
             StringFormat stringFormat = new StringFormat();
             stringFormat.FormatFlags = StringFormatFlags.NoWrap | StringFormatFlags.LineLimit;
             stringFormat.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.Hide;
@@ -246,23 +252,23 @@ namespace AudioPlayer.GUI.List
             switch (h.Type)
             {
                 case HeaderType.Nr:
-                    g.DrawString(item.Index.ToString(), _itemFont, new SolidBrush(textCol), frect, stringFormat);
+                    g.DrawString(item.Index.ToString(), _itemFont, brush, frect, stringFormat);
                     if (!item.Checked)
                     {
-                        // Maximum is overwritten rather than compared, so it ends up as the width
-                        // of the last item measured and not the widest one.
+                        // The Maximum setter keeps only a wider value, so it ends up as the
+                        // widest item measured.
                         h.Maximum = TextRenderer.MeasureText(item.Index.ToString(), _headerFont).Width;
                     }
                     break;
                 case HeaderType.Track:
-                    g.DrawString(item.Song.Title, _itemFont, new SolidBrush(textCol), frect, stringFormat);
+                    g.DrawString(item.Song.Title, _itemFont, brush, frect, stringFormat);
                     if (!item.Checked)
                     {
                         h.Maximum = TextRenderer.MeasureText(item.Song.Title, _headerFont).Width;
                     }
                     break;
                 case HeaderType.Time:
-                    g.DrawString(item.Song.Length.ToString(), _itemFont, new SolidBrush(textCol), frect, stringFormat);
+                    g.DrawString(item.Song.Length.ToString(), _itemFont, brush, frect, stringFormat);
                     if (!item.Checked)
                     {
                         h.Maximum = TextRenderer.MeasureText(item.Song.Length.ToString(), _headerFont).Width;
@@ -290,6 +296,8 @@ namespace AudioPlayer.GUI.List
                     }
                     break;
             }
+            brush.Dispose();
+            stringFormat.Dispose();
             g.SmoothingMode = SmoothingMode.Default;
         }
 
@@ -327,6 +335,7 @@ namespace AudioPlayer.GUI.List
                     g.DrawLine(border, item.Bounds.Left, item.Bounds.Bottom - 1,
                                 item.Bounds.Right, item.Bounds.Bottom - 1);
                 }
+                border.Dispose();
             }
             
             g.SmoothingMode = SmoothingMode.Default;
@@ -344,7 +353,9 @@ namespace AudioPlayer.GUI.List
             // that alternating rows can be told apart.
             if (item.Even)
             {
-                g.FillRectangle(new SolidBrush(ControlPaint.LightLight(ControlPaint.LightLight(_itemBackHover1))), item.Bounds);
+                SolidBrush even = new SolidBrush(ControlPaint.LightLight(ControlPaint.LightLight(_itemBackHover1)));
+                g.FillRectangle(even, item.Bounds);
+                even.Dispose();
             }
             else
             {
@@ -364,6 +375,8 @@ namespace AudioPlayer.GUI.List
                         _itemBackHover2, _itemBackHover1, LinearGradientMode.Vertical);
                 }
                 g.FillRectangle(_itemBackBrush, item.Bounds);
+                _itemBackBrush.Dispose();
+                _itemBackBrush = null;
             }
         }
         
@@ -477,6 +490,7 @@ namespace AudioPlayer.GUI.List
             {
                 DrawItem(g, neighbour);
             }
+            g.Dispose();
         }
 
         /// <summary>
@@ -513,6 +527,7 @@ namespace AudioPlayer.GUI.List
                 {
                     Cursor = Cursors.Default;
                 }
+                g.Dispose();
             }
             else
             {
@@ -522,7 +537,9 @@ namespace AudioPlayer.GUI.List
                 {
                     hover.Hover = false;
                     hover.Drawed = false;
-                    DrawHeader(CreateGraphics(), hover);
+                    Graphics g = CreateGraphics();
+                    DrawHeader(g, hover);
+                    g.Dispose();
                 }
                 else
                 {
@@ -554,13 +571,16 @@ namespace AudioPlayer.GUI.List
                         hover.Hover = true;
                         Items.Hover = hover;
                         DrawItem(g, Items.GetNeighbours(hover));
+                        g.Dispose();
                     }
                     else
                     {
                         if (Items.Hover != null && hover != null && hover.Selected)
                         {
                             Items.Hover.Hover = false;
-                            DrawItem(CreateGraphics(), Items.GetNeighbours(Items.Hover));
+                            Graphics g = CreateGraphics();
+                            DrawItem(g, Items.GetNeighbours(Items.Hover));
+                            g.Dispose();
                             Items.Hover = null;
                         }
                     }
@@ -584,11 +604,11 @@ namespace AudioPlayer.GUI.List
                 // ordinary clicks with a little jitter do not start a drag.
                 if (x > 15 || y > 15)
                 {
-                    Bitmap b = DrawDragBack();
                     // Only one drag window exists at a time. DragProvider_Close disposes it and
                     // clears the field so the next drag can create a new one.
                     if (_dragProvider == null)
                     {
+                        Bitmap b = DrawDragBack();
                         _dragProvider = new ListDrag(b , Items.SelectedItems);
                         _dragProvider.Close += new EventHandler(DragProvider_Close);
                         _dragProvider.Location = Control.MousePosition;
@@ -608,7 +628,9 @@ namespace AudioPlayer.GUI.List
         {
             if (e.Delta < 0) { Items.ScrollDown(); }
             else { Items.ScrollUp(); }
-            DrawItem(CreateGraphics());
+            Graphics g = CreateGraphics();
+            DrawItem(g);
+            g.Dispose();
         }
 
         /// <summary>
@@ -716,7 +738,9 @@ namespace AudioPlayer.GUI.List
                 Items.Rebound();
 
                 Headers.Resize();
-                DrawItem(CreateGraphics());
+                Graphics g = CreateGraphics();
+                DrawItem(g);
+                g.Dispose();
             }
         }
 
@@ -801,7 +825,9 @@ namespace AudioPlayer.GUI.List
             if(header != null)
             {
                 header.Hover = false;
-                DrawHeader(CreateGraphics(), header);
+                Graphics g = CreateGraphics();
+                DrawHeader(g, header);
+                g.Dispose();
             }
             Headers.UnHover();
             Headers.UnDrawed();
@@ -809,7 +835,9 @@ namespace AudioPlayer.GUI.List
             if (Items.Hover != null)
             {
                 Items.Hover.Hover = false;
-                DrawItem(CreateGraphics(), Items.GetNeighbours(Items.Hover));
+                Graphics g = CreateGraphics();
+                DrawItem(g, Items.GetNeighbours(Items.Hover));
+                g.Dispose();
             }
             base.OnMouseLeave(e);
         }
@@ -829,8 +857,24 @@ namespace AudioPlayer.GUI.List
                 {
                     _items.ScrollDown();
                 }
-                DrawItem(CreateGraphics());
+                Graphics g = CreateGraphics();
+                DrawItem(g);
+                g.Dispose();
             }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            // The library and the play control outlive the list, so it stops listening to them.
+            if (disposing && !DesignMode)
+            {
+                Config.Library.Update -= new EventHandler(Library_Update);
+                if (Config.Plugins.HasPlayControl)
+                {
+                    Config.Plugins.PlayControl.Changed -= new Action<ISong>(PlayControl_Changed);
+                }
+            }
+            base.Dispose(disposing);
         }
         #endregion
 

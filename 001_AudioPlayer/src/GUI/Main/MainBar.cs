@@ -56,15 +56,16 @@ namespace AudioPlayer.GUI.Main
             var backgorund = new LinearGradientBrush(DisplayRectangle, 
                 _colorBackground1, _colorBackground2, LinearGradientMode.Vertical);
             g.FillRectangle( backgorund, DisplayRectangle );
+            backgorund.Dispose( );
         }
 
         private void DrawSearchBar ( Graphics g )
         {
-            // The strip's left edge is fixed at 100, not SearchBarStart, so changing
-            // SearchBarStart doesn't move it.
-            Rectangle backgorund = new Rectangle(100, 40, Width - 100, 20);
+            // The strip starts at SearchBarStart.
+            Rectangle backgorund = new Rectangle(_searchBarStart, 40, Width - _searchBarStart, 20);
             var backgoruphd = new LinearGradientBrush(backgorund, _colorSeachBg1, _colorSeachBg2, LinearGradientMode.Vertical);
             g.FillRectangle( backgoruphd, backgorund );
+            backgoruphd.Dispose( );
         }
 
         protected override void OnPaint ( PaintEventArgs e )

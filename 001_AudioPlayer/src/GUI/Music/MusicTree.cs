@@ -154,7 +154,6 @@ namespace AudioPlayer.GUI.Music
                     DrawNode(g, _groups[i].Nodes[n]);
                 }
             }
-            g.Dispose();
         }
 
         private void DrawGroup(Graphics g, MusicGroup group)
@@ -344,6 +343,10 @@ namespace AudioPlayer.GUI.Music
             if (_textBox == null)
             {
                 _textBox = new TextBox();
+                // The handlers are added once, when the box is made, so a reused box keeps one
+                // of each.
+                _textBox.LostFocus += new EventHandler(TextBox_LostFocus);
+                _textBox.KeyDown += new KeyEventHandler(TextBox_KeyDown);
             }
 
             this.Controls.Add(_textBox);
@@ -357,10 +360,6 @@ namespace AudioPlayer.GUI.Music
             _textBox.BackColor = ThemeManager.ActiveColorTable.MusicTreeNodeBackground1;
             _textBox.ForeColor = ThemeManager.ActiveColorTable.MusicTreeNodeTextSelect;
             _textBox.Font = _fontNode;
-            // These handlers are added every time this method runs, including when an existing
-            // text box is reused.
-            _textBox.LostFocus += new EventHandler(TextBox_LostFocus);
-            _textBox.KeyDown += new KeyEventHandler(TextBox_KeyDown);
             _textBox.SelectAll();
             _textBox.Focus();
         }
@@ -524,7 +523,6 @@ namespace AudioPlayer.GUI.Music
             if (!DesignMode)
             {
                 Draw(e.Graphics);
-                e.Graphics.Dispose();
             }
         }
 
@@ -757,17 +755,20 @@ namespace AudioPlayer.GUI.Music
 
             // The storage plugin creates the playlist first. The node takes its name from the
             // returned playlist, not from the requested text.
-            list = Config.Plugins.Storage.CreatePlaylist("New Playlist");
-            node = new MusicNode(list.Name);
-            node.Tag = list;
-            node.Editable = true;
-            Groups[1].Nodes.Add(node);
-            SubscribeNode(node);
-            // Rebound must run before SelectNode so the new node has bounds; DrawNode skips nodes
-            // whose bounds are empty.
-            Rebound();
-            SelectNode(node);
-            Refresh();
+            if (Config.Plugins.HasStorage)
+            {
+                list = Config.Plugins.Storage.CreatePlaylist("New Playlist");
+                node = new MusicNode(list.Name);
+                node.Tag = list;
+                node.Editable = true;
+                Groups[1].Nodes.Add(node);
+                SubscribeNode(node);
+                // Rebound must run before SelectNode so the new node has bounds; DrawNode skips
+                // nodes whose bounds are empty.
+                Rebound();
+                SelectNode(node);
+                Refresh();
+            }
         }
 
         private void Context_Closed(Object sender, ToolStripDropDownClosedEventArgs e)

@@ -27,13 +27,16 @@ namespace AudioPlayer.GUI.Renderer
                                                                               LinearGradientMode.Vertical);
 
 			e.Graphics.FillRectangle(b, e.AffectedBounds);
+			b.Dispose();
 		}
 
 		protected override void OnRenderToolStripBorder(ToolStripRenderEventArgs e)
 		{
 			// Only the bottom line is drawn. Bottom - 1 is the last row still inside the bounds.
-			e.Graphics.DrawLine(new Pen(ThemeManager.ActiveColorTable.ToolStripBorder), e.AffectedBounds.Left, e.AffectedBounds.Bottom - 1,
+			Pen p = new Pen(ThemeManager.ActiveColorTable.ToolStripBorder);
+			e.Graphics.DrawLine(p, e.AffectedBounds.Left, e.AffectedBounds.Bottom - 1,
                                                                                         e.AffectedBounds.Right, e.AffectedBounds.Bottom - 1);
+			p.Dispose();
 		}
 
 		protected override void OnRenderSeparator(ToolStripSeparatorRenderEventArgs e)
