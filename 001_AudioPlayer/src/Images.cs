@@ -18,10 +18,7 @@ namespace AudioPlayer
             }
         }
 
-        /// <summary>
-        /// Returns the half star image despite the property name.
-        /// </summary>
-        public _Img StartHalf
+        public _Img StarHalf
         {
             get
             {

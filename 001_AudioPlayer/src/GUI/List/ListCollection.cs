@@ -544,12 +544,12 @@ namespace AudioPlayer.GUI.List
 
         public IEnumerator<ListItem> GetEnumerator ( )
         {
-            return ( IEnumerator<ListItem> ) Items.GetEnumerator( );
+            return Items.GetEnumerator( );
         }
 
         IEnumerator IEnumerable.GetEnumerator ( )
         {
-            return ( IEnumerator ) Items.GetEnumerator( );
+            return Items.GetEnumerator( );
         }
 
         #endregion

@@ -56,7 +56,7 @@ namespace AudioPlayer.GUI.List
                 InitStyle();
                 // This subscribes before the first Library_Update call below, so an update raised
                 // later still reaches the control.
-                InitTemp();
+                InitLibrary();
                 MinimumSize = new Size(200, 40);
                 BackColor = Color.White;
                 ResizeRedraw = true;
@@ -112,7 +112,7 @@ namespace AudioPlayer.GUI.List
             _helpBack2 = Color.FromArgb(0x83, 0xA9, 0xD8);
         }
         
-        private void InitTemp()
+        private void InitLibrary()
         {
             if (!DesignMode)
             {
@@ -845,11 +845,10 @@ namespace AudioPlayer.GUI.List
         protected override void OnKeyUp(KeyEventArgs e)
         {
             base.OnKeyUp(e);
-            // 38 and 40 are the Up and Down key codes. They scroll the view by one step and do not
-            // move the selection.
-            if (e.KeyValue == 38 || e.KeyValue == 40)
+            // Up and Down scroll the view by one step and do not move the selection.
+            if (e.KeyCode == Keys.Up || e.KeyCode == Keys.Down)
             {
-                if (e.KeyValue == 38)
+                if (e.KeyCode == Keys.Up)
                 {
                     _items.ScrollUp();
                 }
@@ -917,10 +916,10 @@ namespace AudioPlayer.GUI.List
             }
             else
             {
-                Invoke(new InvLibraryScan(Library_Update), sender, e);
+                Invoke(new InvLibraryUpdate(Library_Update), sender, e);
             }
         }
-        private delegate void InvLibraryScan(object sender, EventArgs e);
+        private delegate void InvLibraryUpdate(object sender, EventArgs e);
 
         private void DragProvider_Close(object sender, EventArgs e)
         {
@@ -932,7 +931,7 @@ namespace AudioPlayer.GUI.List
         /// When playback changes, the playing song is selected without calling Play again, which
         /// keeps the two from triggering each other in a loop.
         /// </summary>
-        private void PlayControl_Changed(AudioPlayer.Plugin.Storage.ISong obj)
+        private void PlayControl_Changed(ISong obj)
         {
             ListItem item = Find(obj);
             if (item != null)

@@ -11,7 +11,7 @@ namespace AudioPlayer.GUI.List
     {
         public override int Compare(ListItem x, ListItem y)
         {
-            if ((object)x != (object)y && x.Index != y.Index)
+            if (x != y && x.Index != y.Index)
                 if (x.Index > y.Index)
                     return 1;
                 else

@@ -13,8 +13,8 @@ namespace AudioPlayer.GUI.Main
         private Color _colorBackground1;
         private Color _colorBackground2;
 
-        private Color _colorSeachBg1;
-        private Color _colorSeachBg2;
+        private Color _colorSearchBg1;
+        private Color _colorSearchBg2;
 
         private int _searchBarStart = 100;
 
@@ -34,8 +34,8 @@ namespace AudioPlayer.GUI.Main
             _colorBackground1 = Color.FromArgb( 192, 192, 192 );
             _colorBackground2 = Color.FromArgb( 232, 232, 232 );
 
-            _colorSeachBg1 = Color.FromArgb( 232, 232, 232 );
-            _colorSeachBg2 = Color.FromArgb( 242, 242, 242 );
+            _colorSearchBg1 = Color.FromArgb( 232, 232, 232 );
+            _colorSearchBg2 = Color.FromArgb( 242, 242, 242 );
         }
 
         private void InitControl ( )
@@ -53,19 +53,19 @@ namespace AudioPlayer.GUI.Main
 
         private void DrawBackground ( Graphics g )
         {
-            var backgorund = new LinearGradientBrush(DisplayRectangle, 
+            var background = new LinearGradientBrush(DisplayRectangle, 
                 _colorBackground1, _colorBackground2, LinearGradientMode.Vertical);
-            g.FillRectangle( backgorund, DisplayRectangle );
-            backgorund.Dispose( );
+            g.FillRectangle( background, DisplayRectangle );
+            background.Dispose( );
         }
 
         private void DrawSearchBar ( Graphics g )
         {
             // The strip starts at SearchBarStart.
-            Rectangle backgorund = new Rectangle(_searchBarStart, 40, Width - _searchBarStart, 20);
-            var backgoruphd = new LinearGradientBrush(backgorund, _colorSeachBg1, _colorSeachBg2, LinearGradientMode.Vertical);
-            g.FillRectangle( backgoruphd, backgorund );
-            backgoruphd.Dispose( );
+            Rectangle bar = new Rectangle(_searchBarStart, 40, Width - _searchBarStart, 20);
+            var background = new LinearGradientBrush(bar, _colorSearchBg1, _colorSearchBg2, LinearGradientMode.Vertical);
+            g.FillRectangle( background, bar );
+            background.Dispose( );
         }
 
         protected override void OnPaint ( PaintEventArgs e )

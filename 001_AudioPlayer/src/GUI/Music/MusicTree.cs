@@ -710,7 +710,7 @@ namespace AudioPlayer.GUI.Music
 
         private void TextBox_KeyDown(Object sender, KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Return || e.KeyCode == Keys.Return)
+            if (e.KeyCode == Keys.Return)
             {
                 UpdateText();
                 // The edit box is taken out of Controls only after UpdateText has read its text.

@@ -16,8 +16,6 @@ namespace AudioPlayer.GUI.Renderer
 		{
 			// Square corners; the base renderer would otherwise round the strip's corners.
 			RoundedEdges = false;
-
-            ProfessionalColorTable c = new ProfessionalColorTable();
 		}
 
 		protected override void OnRenderToolStripBackground(ToolStripRenderEventArgs e)
