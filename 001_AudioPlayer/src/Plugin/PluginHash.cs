@@ -104,9 +104,7 @@ namespace AudioPlayer.Plugin
                     {
                         if (item.Value.Type.GetInterface(typeof(TPlugin).FullName) != null)
                         {
-                            PluginBase<TPlugin> found = (PluginBase<TPlugin>)item.Value;
-
-                            return found;
+                            return item.Value;
                         }
                     }
                 }

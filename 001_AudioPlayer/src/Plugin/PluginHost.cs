@@ -28,11 +28,9 @@ namespace AudioPlayer.Plugin
 
         public IPluginBase<TPlugin>[] Find<TPlugin>()
         {
-            // The array cast relies on array covariance between the class and interface element
-            // types; a null result from FindAll passes through.
-            IPluginBase<TPlugin>[] plugins = (IPluginBase<TPlugin>[])Config.Plugins.Plugins.FindAll<TPlugin>();
-
-            return plugins;
+            // The class array converts to the interface array by array covariance; a null result
+            // from FindAll passes through.
+            return Config.Plugins.Plugins.FindAll<TPlugin>();
         }
 
         public ISong CreateSong()

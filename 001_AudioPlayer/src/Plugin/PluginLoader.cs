@@ -215,8 +215,7 @@ namespace AudioPlayer.Plugin
                     
                         if (plugin != null)
                         {
-                            PluginBase v = new PluginBase(type);
-                            _plugins.Add(v);
+                            _plugins.Add(new PluginBase(type));
                         }
                     }
                 }
@@ -249,7 +248,6 @@ namespace AudioPlayer.Plugin
                 }
                 else
                 {
-                    obj = null;
                     plugin.TotalFail++;
                 }
             }
