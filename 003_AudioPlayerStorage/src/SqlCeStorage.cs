@@ -75,7 +75,7 @@ namespace AudioPlayer.Storage
 			build.Append(")");
 			SqlCeCommand cmd = new SqlCeCommand(build.ToString(), SqlCeData.Connection);
 			AddParameter(cmd, "@Item", song.Guid);
-			int result = cmd.ExecuteNonQuery();
+			cmd.ExecuteNonQuery();
 		}
 
 		private void CreateInfo(ISong song)
@@ -103,7 +103,7 @@ namespace AudioPlayer.Storage
 			AddParameter(cmd, "@Year", song.Year);
 			AddParameter(cmd, "@Track", song.Track);
 			AddParameter(cmd, "@Disc", song.Disc);
-			int result = cmd.ExecuteNonQuery();
+			cmd.ExecuteNonQuery();
 		}
 
 		private void CreatePath(ISong song)
@@ -115,7 +115,7 @@ namespace AudioPlayer.Storage
 			SqlCeCommand cmd = new SqlCeCommand(build.ToString(), SqlCeData.Connection);
 			AddParameter(cmd, "@Item", song.Guid);
 			AddParameter(cmd, "@Path", song.Filename);
-			int result = cmd.ExecuteNonQuery();
+			cmd.ExecuteNonQuery();
 		}
 
 		private void CreateCounter(ISong song)
@@ -231,7 +231,7 @@ namespace AudioPlayer.Storage
 			}
 		}
 
-		private void UpdateSongPr(ISong song)
+		private void UpdateSong(ISong song)
 		{
 			this.UpdateSongInfo(song);
 		}
@@ -250,18 +250,18 @@ namespace AudioPlayer.Storage
 			build.Append("Track = @Track,");
 			build.Append("Disc = @Disc");
 			build.Append(" WHERE (Songs.Item = @Item)");
-			SqlCeCommand conn = new SqlCeCommand(build.ToString(), SqlCeData.Connection);
-			AddParameter(conn, "@Artist", song.Artist);
-			AddParameter(conn, "@Album", song.Album);
-			AddParameter(conn, "@Title", song.Title);
-			AddParameter(conn, "@Genre", song.Genre);
-			AddParameter(conn, "@Comment", song.Comment);
-			AddParameter(conn, "@Length", song.Length);
-			AddParameter(conn, "@Year", song.Year);
-			AddParameter(conn, "@Track", song.Track);
-			AddParameter(conn, "@Disc", song.Disc);
-			AddParameter(conn, "@Item", song.Guid);
-			conn.ExecuteNonQuery();
+			SqlCeCommand cmd = new SqlCeCommand(build.ToString(), SqlCeData.Connection);
+			AddParameter(cmd, "@Artist", song.Artist);
+			AddParameter(cmd, "@Album", song.Album);
+			AddParameter(cmd, "@Title", song.Title);
+			AddParameter(cmd, "@Genre", song.Genre);
+			AddParameter(cmd, "@Comment", song.Comment);
+			AddParameter(cmd, "@Length", song.Length);
+			AddParameter(cmd, "@Year", song.Year);
+			AddParameter(cmd, "@Track", song.Track);
+			AddParameter(cmd, "@Disc", song.Disc);
+			AddParameter(cmd, "@Item", song.Guid);
+			cmd.ExecuteNonQuery();
 		}
 
 		private void UpdateSongCounter(ISong song)
@@ -431,7 +431,7 @@ namespace AudioPlayer.Storage
 
 		public void Update(ISong song)
 		{
-			this.UpdateSongPr(song);
+			this.UpdateSong(song);
 		}
 
 		public void Update(IPlaylist playlist)
