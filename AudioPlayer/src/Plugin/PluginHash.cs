@@ -134,7 +134,7 @@ namespace AudioPlayer.Plugin
                         {
                             if (item.Value.Type.GetInterface(typeof(TPlugin).FullName) != null)
                             {
-                                realPlugins.Add((PluginBase<TPlugin>)item.Value);
+                                realPlugins.Add(item.Value);
                             }
                         }
                     }
