@@ -51,9 +51,7 @@ namespace AudioPlayer.GUI.List
         {
             for ( int i = 0; i < Count; ++i )
             {
-                var head = this [ i ];
-                var hbounds = head.Bounds;
-                if ( hbounds.Contains( p ) )
+                if ( this [ i ].Bounds.Contains( p ) )
                 {
                     return this [ i ];
                 }
@@ -65,8 +63,7 @@ namespace AudioPlayer.GUI.List
         {
             for ( int i = 0; i < Count; ++i )
             {
-                var head = this [ i ];
-                head.Hover = false;
+                this [ i ].Hover = false;
             }
         }
 
@@ -74,8 +71,7 @@ namespace AudioPlayer.GUI.List
         {
             for ( int i = 0; i < Count; ++i )
             {
-                var head = this [ i ];
-                head.Drawed = false;
+                this [ i ].Drawed = false;
             }
         }
 

@@ -28,8 +28,7 @@ namespace AudioPlayer.GUI.Main
                 int diffX = Control.MousePosition.X - p.X;
                 int diffY = Control.MousePosition.Y - p.Y;
 
-                Point location = new Point(form.Location.X + diffX, form.Location.Y + diffY);
-                form.Location = location;
+                form.Location = new Point(form.Location.X + diffX, form.Location.Y + diffY);
             }
         }
 
