@@ -23,7 +23,7 @@ namespace AudioPlayer.Plugin
         /// </summary>
         private PluginHash _plugins;
 
-        private PluginBase <ITagProvider> _tagActive;
+        private PluginBase <ITagProvider> _tagProvider;
         private PluginBase <IAudioPlayback> _playbackAudio;
         private PluginBase <IWatcher> _watcher;
         private PluginBase <IStorage> _storage;
@@ -261,7 +261,7 @@ namespace AudioPlayer.Plugin
             _playbackAudio = _plugins.FindOne<IAudioPlayback>();
             _storage = _plugins.FindOne<IStorage>();
             _watcher = _plugins.FindOne<IWatcher>();
-            _tagActive = _plugins.FindOne<ITagProvider>();
+            _tagProvider = _plugins.FindOne<ITagProvider>();
             _playControl = _plugins.FindOne<IPlayControl>();
 
             _plugins.LoadAll();
@@ -385,15 +385,15 @@ namespace AudioPlayer.Plugin
         {
             get
             {
-                if (_tagActive != null)
+                if (_tagProvider != null)
                 {
-                    if (!_tagActive.Loaded)
+                    if (!_tagProvider.Loaded)
                     {
                         // Enable load
-                        _tagActive.Load();
+                        _tagProvider.Load();
                     }
 
-                    return _tagActive.Plugin;
+                    return _tagProvider.Plugin;
                 }
                 return null;
             }
